@@ -54,14 +54,15 @@ public class AndroidAdsManager : MonoBehaviour {
         }
 
         /// <summary>
-        /// Call this before ShowInterstitial or ShowRewardedVideo. Those methods dereference
-        /// interstitial and rewardBasedVideo, which are set only here.
+        /// Call this before ShowInterstitial, ShowVideoInterstitial or ShowRewardedVideo. Those methods
+        /// dereference interstitial, videoInterstitial and rewardBasedVideo, which are set only here.
         /// </summary>
         public void InitAdmob()
         {
         MobileAds.Initialize("YOUR_ADMOB_APP_ID");
 
             InitInterstitial();
+            InitVideoInterstitial();
             InitRewardedVideo();
 
             Debug.Log("INIT INTERSTITIAL & REWARDED ADMOB");
