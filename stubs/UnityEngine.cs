@@ -26,7 +26,7 @@ namespace UnityEngine
 
 	public class GameObject : Object
 	{
-		public bool activeSelf = true;
+		public bool activeSelf { get; private set; } = true;
 		List<MonoBehaviour> components = new List<MonoBehaviour>();
 
 		// Nothing here looks an object up by its name, so the name is not kept.
