@@ -55,7 +55,7 @@ namespace GoogleMobileAds.Api
 		public string Message;
 	}
 
-	// The events and the load that every kind of ad has.
+	// The events, the load and the full-screen show that the kinds of ad share.
 	public class Ad
 	{
 		public event EventHandler<EventArgs> OnAdLoaded;
