@@ -178,7 +178,7 @@ public class AndroidAdsManager : MonoBehaviour {
             videoInterstitial.OnAdLoaded += HandleVideoInterstitialLoaded;
             videoInterstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
             videoInterstitial.OnAdOpening += HandleVideoInterstitialOpened;
-            videoInterstitial.OnAdClosed += HandleInterstitialClosed;
+            videoInterstitial.OnAdClosed += HandleVideoInterstitialClosed;
             videoInterstitial.OnAdLeavingApplication += HandleInterstitialLeftApplication;
 
             RequestVideoInterstitial();
@@ -412,14 +412,24 @@ public class AndroidAdsManager : MonoBehaviour {
         }
 
         /// <summary>
-        /// Reloading on close means the next ShowInterstitial can find an ad ready, instead of
-        /// having to start a load itself.
+        /// An interstitial is single-use, so on close the shown one is destroyed and a new one is
+        /// created and loaded; the next ShowInterstitial can find an ad ready, instead of having to
+        /// start a load itself.
         /// </summary>
         public void HandleInterstitialClosed(object sender, System.EventArgs args)
         {
             MonoBehaviour.print("HandleInterstitialClosed event received");
             IsInterstisialsAdReady = false;
-            RequestInterstitial();
+            interstitial.Destroy();
+            InitInterstitial();
+        }
+
+        public void HandleVideoInterstitialClosed(object sender, System.EventArgs args)
+        {
+            MonoBehaviour.print("Handle Video InterstitialClosed event received");
+            IsInterstisialsAdReady = false;
+            videoInterstitial.Destroy();
+            InitVideoInterstitial();
         }
 
         public void HandleInterstitialLeftApplication(object sender, System.EventArgs args)

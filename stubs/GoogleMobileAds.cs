@@ -1,7 +1,8 @@
 // Stand-in for the Google Mobile Ads (AdMob) plugin, an ad service that can't be reached here:
-// only the members that the ad manager calls. Every load succeeds at once and raises OnAdLoaded;
-// an ad stays loaded until it is shown, and showing it plays it through as if the viewer watched
-// it to the end. Nothing is drawn: a banner prints what it does.
+// only the members that the ad manager calls. Every load succeeds at once and raises OnAdLoaded,
+// except that an interstitial is single-use: once shown it loads no other ad. An ad stays loaded
+// until it is shown, and showing it plays it through as if the viewer watched it to the end.
+// Nothing is drawn: a banner and a destroyed interstitial print what they do.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -66,7 +67,7 @@ namespace GoogleMobileAds.Api
 
 		bool loaded;
 
-		public void LoadAd (AdRequest request)
+		public virtual void LoadAd (AdRequest request)
 		{
 			loaded = true;
 			OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -92,8 +93,27 @@ namespace GoogleMobileAds.Api
 
 	public class InterstitialAd : Ad
 	{
+		bool shown;
+
 		public InterstitialAd (string adUnitId)
 		{
+		}
+
+		public override void LoadAd (AdRequest request)
+		{
+			if (!shown)
+				base.LoadAd(request);
+		}
+
+		public override void Show ()
+		{
+			shown = true;
+			base.Show();
+		}
+
+		public void Destroy ()
+		{
+			Console.WriteLine("Interstitial destroyed");
 		}
 	}
 

@@ -100,8 +100,11 @@ public class GameTests : IDisposable
 			"Analytics event : Monetization / AdmobInterstitial / Count / 1",
 			"HandleInterstitialOpened event received",
 			"HandleInterstitialClosed event received",
+			"Interstitial destroyed",
 			"HandleInterstitialLoaded event received.",
 		}, PrintedLines());
+		ads.ShowInterstitial();
+		Assert.Contains("Monetization / AdmobInterstitial", Printed());
 
 		ads.interstitial = new InterstitialAd("YOUR_ADMOB_AD_UNIT_ID");
 		ads.ShowInterstitial();
@@ -122,6 +125,7 @@ public class GameTests : IDisposable
 		Assert.Contains("Handle Video InterstitialOpened event received", shown);
 		Assert.DoesNotContain("RewardedVideo", shown);
 
+		ads.videoInterstitial = new InterstitialAd("YOUR_ADMOB_AD_UNIT_ID");
 		ads.ShowVideoInterstitial();
 		string fallback = Printed();
 		Assert.Contains("VideoInterstitial is not ready yet.", fallback);
