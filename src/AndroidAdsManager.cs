@@ -72,6 +72,7 @@ public class AndroidAdsManager : MonoBehaviour {
         {
             string adUnitId = MY_BANNERS_AD_UNIT_ID;
 
+            DestroyBanner();
             bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
             bannerView.OnAdLoaded += HandleAdLoaded;
             bannerView.OnAdFailedToLoad += HandleAdFailedToLoad;
