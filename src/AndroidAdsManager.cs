@@ -70,10 +70,8 @@ public class AndroidAdsManager : MonoBehaviour {
 
         public void RequestBanner()
         {
-            string adUnitId = MY_BANNERS_AD_UNIT_ID;
-
             DestroyBanner();
-            bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+            bannerView = new BannerView(MY_BANNERS_AD_UNIT_ID, AdSize.SmartBanner, AdPosition.Bottom);
             bannerView.OnAdLoaded += HandleAdLoaded;
             bannerView.OnAdFailedToLoad += HandleAdFailedToLoad;
             bannerView.OnAdOpening += HandleAdOpened;
