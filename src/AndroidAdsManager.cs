@@ -265,7 +265,7 @@ public class AndroidAdsManager : MonoBehaviour {
 
         }
 
-        #region ADMOB INTERSTITIAL
+        #region ADMOB EVENT HANDLERS
 
         public void HandleRewardBasedVideoLoaded(object sender, System.EventArgs args)
         {
